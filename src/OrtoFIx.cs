@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class OrtoFix : MonoBehaviour 
+{
+
+	void Start () 
+	{
+		Camera.main.transparencySortMode=TransparencySortMode.Orthographic;
+	}
+	
+
+}
