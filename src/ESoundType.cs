@@ -1,0 +1,5 @@
+public enum ESoundType
+{
+	Stomp,
+	Attack
+}
