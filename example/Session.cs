@@ -32,6 +32,8 @@ public class Session
 			Application.LoadLevel(index);
 		else
 			Application.LoadLevel(scene);
+		// The scene loads at the end of the first frame, and its scripts start on the next.
+		Engine.Frame();
 		Engine.Frame();
 	}
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
+using System.Xml.Linq;
 using Xunit;
 
 sealed class Game
@@ -22,15 +23,19 @@ sealed class Game
 	readonly MethodInfo execute;
 	readonly StringWriter output = new StringWriter();
 	public readonly string data;
-	public readonly Assembly engine;
+	readonly Assembly engine, example, game;
 
 	public Game(params string[] args) : this(Directory.CreateTempSubdirectory().FullName, args) { }
 
-	public Game(string data, params string[] args)
+	// A later start on the same data folder.
+	public static Game Again(string data, params string[] args) { return new Game(data, args); }
+
+	Game(string data, string[] args)
 	{
 		this.data = data;
 		Context context = new Context();
-		Assembly example = context.LoadFromAssemblyName(new AssemblyName("Example"));
+		example = context.LoadFromAssemblyName(new AssemblyName("Example"));
+		game = context.LoadFromAssemblyName(new AssemblyName("Game"));
 		engine = context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
 		Type type = example.GetType("Session");
 		session = Activator.CreateInstance(type, new object[] { new[] { "-data", data }.Concat(args).ToArray(), output });
@@ -38,6 +43,16 @@ sealed class Game
 	}
 
 	public string Profile { get { return File.ReadAllText(Path.Combine(data, "Wrrr.data")); } }
+
+	// Edits the saved profile: a top element, or with a level ID one of that level's elements.
+	public static void Edit(string data, string element, object value, int level = 0)
+	{
+		string path = Path.Combine(data, "Wrrr.data");
+		XDocument doc = XDocument.Load(path);
+		XElement parent = level == 0 ? doc.Root : doc.Root.Element("Levels").Elements().First(l => (int)l.Element("levelID") == level);
+		parent.Element(element).Value = value.ToString().ToLowerInvariant();
+		doc.Save(path);
+	}
 
 	// Runs the commands, one a line, and returns what the game wrote meanwhile.
 	public string Run(params string[] commands)
@@ -54,6 +69,17 @@ sealed class Game
 	public string Shown(string name)
 	{
 		return Run("show").Split('\n').FirstOrDefault(l => l.StartsWith("  " + name + " "));
+	}
+
+	// A component of the named object, by its type's name.
+	public dynamic Component(string name, string type)
+	{
+		return Find(name).GetComponent(Type(type));
+	}
+
+	public Type Type(string name)
+	{
+		return engine.GetType(name) ?? example.GetType(name) ?? game.GetType(name);
 	}
 
 	// A game object by name, for what the screen does not show (an audio volume, a camera mask).
