@@ -250,13 +250,4 @@ public static partial class Scenes
 			new IOSMapResize.CMapElement { name = "play", element = character.sprite_play.transform, iPad = new Vector4(5.5f, -4, 0, 1), iPhone = new Vector4(5.2f, -3.8f, 0, 1.2f) },
 		};
 	}
-
-	static void Prefabs()
-	{
-	}
-
-	static void Level(int index)
-	{
-		Debug.Log("level " + index + " is not built yet");
-	}
 }

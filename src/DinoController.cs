@@ -83,6 +83,7 @@ public class DinoController : MonoBehaviour {
 	private float 	getUpTimer;
 
 	public int HP = 5;
+	private int startHP;
 	public float timerLightDamage = 0.65f;
 
 	[System.Serializable]
@@ -160,6 +161,7 @@ public class DinoController : MonoBehaviour {
 		combat.dino = this;
 		combat.Init ();
 		shadow.Init (this);
+		startHP = HP;
 	}
 
 	void Start()
@@ -739,6 +741,12 @@ public class DinoController : MonoBehaviour {
 				AddFixedForce(direction*evt.pushForce + Vector3.up*evt.upliftForce);
 			}
 		}
+	}
+
+	void Heal(int healValue)
+	{
+		HP = Mathf.Clamp(HP + healValue, 0, startHP);
+		LifeController.SetLives (HP);
 	}
 
 	void AddAcceleration(Vector3 force)

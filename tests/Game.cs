@@ -82,12 +82,30 @@ sealed class Game
 		return engine.GetType(name) ?? example.GetType(name) ?? game.GetType(name);
 	}
 
+	// Moves the named object, to set a rule's case up beside the piece that it concerns.
+	public void Place(string name, float x, float y)
+	{
+		Find(name).transform.position = (dynamic)Activator.CreateInstance(Type("UnityEngine.Vector3"), x, y, 0f);
+	}
+
+	// A field of an object or, with a type name, a static one, public or not.
+	public object Field(object target, string name, string type = null)
+	{
+		for (Type t = type == null ? target.GetType() : Type(type); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null)
+				return f.GetValue(target);
+		}
+		throw new MissingFieldException(name);
+	}
+
 	// A game object by name, for what the screen does not show (an audio volume, a camera mask).
 	public dynamic Find(string name)
 	{
 		Type type = engine.GetType("UnityEngine.Engine");
 		foreach (dynamic go in (System.Collections.IEnumerable)type.GetProperty("Objects").GetValue(null))
-			if (go.name == name)
+			if (go.name == name && go.activeInHierarchy)
 				return go;
 		return null;
 	}

@@ -157,7 +157,7 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		Vector3 local, scale = Vector3.one;
-		internal Vector3 eulerAngles;
+		public Vector3 eulerAngles;
 		Transform parentTransform;
 		internal readonly List<Transform> children = new List<Transform>();
 

@@ -149,7 +149,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		const float skin = 1e-3f;
+		const float skin = 1e-3f, depth = 0.05f;
 		static Dictionary<long, Collision[]> contacts = new Dictionary<long, Collision[]>();
 		static HashSet<long> triggers = new HashSet<long>();
 		static readonly Dictionary<long, Collider[]> pairs = new Dictionary<long, Collider[]>();
@@ -168,8 +168,12 @@ namespace UnityEngine
 		static bool Overlap(Bounds a, Bounds b, int skipAxis)
 		{
 			for (int i = 0; i < 3; i++)
-				if (i != skipAxis && (a.min[i] >= b.max[i] - skin || a.max[i] <= b.min[i] + skin))
+			{
+				// Sideways, a box sunk less than `depth` into a floor still slides over it.
+				float margin = i == 1 && skipAxis >= 0 && skipAxis != 1 ? depth : skin;
+				if (i != skipAxis && (a.min[i] >= b.max[i] - margin || a.max[i] <= b.min[i] + margin))
 					return false;
+			}
 			return true;
 		}
 
@@ -181,7 +185,8 @@ namespace UnityEngine
 			return false;
 		}
 
-		// Moves `mover` along one axis until `self` touches a solid collider; returns the collider hit.
+		// Moves `mover` along one axis until `self` touches a solid collider, out of one that it has
+		// sunk into by less than `depth`; gives the collider hit.
 		internal static void Sweep(Collider self, Transform mover, int axis, float distance, out Collider hit)
 		{
 			Bounds a = self.bounds;
@@ -193,9 +198,9 @@ namespace UnityEngine
 					continue;
 				Bounds b = c.bounds;
 				float gap = distance > 0 ? b.min[axis] - a.max[axis] : a.min[axis] - b.max[axis];
-				if (gap < -skin || gap > allowed)
+				if (gap < -depth || gap > allowed)
 					continue;
-				allowed = Math.Max(gap, 0);
+				allowed = gap;
 				hit = c;
 			}
 			Vector3 move = Vector3.zero;
