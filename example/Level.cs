@@ -131,14 +131,14 @@ public static partial class Scenes
 		SFX_LiquidSplash splash = water.AddComponent<SFX_LiquidSplash>();
 		splash.prefab = Quad("water_splash", water.transform, 0, 0, 1, 1).gameObject;
 		splash.prefab.SetActive(false);
-		GameObject shake = Block("shake_platform", null, 22.65f, -0.15f, 3.3f, 0.3f, "Ground");
+		GameObject shake = Block("shake_platform", null, 22.75f, -0.15f, 3.5f, 0.3f, "Ground");
 		shake.AddComponent<Rigidbody>();
 		BShakeFall shakeFall = shake.AddComponent<BShakeFall>();
 		shakeFall.shakeTime = 2;
-		shakeFall.trigger = Trigger("shake_trigger", shake.transform, 0, 0.6f, 3.3f, 0.9f);
+		shakeFall.trigger = Trigger("shake_trigger", shake.transform, 0, 0.6f, 3.5f, 0.9f);
 		second.resetObjects = new List<Transform> { shake.transform };
 		third.resetObjects = new List<Transform> { shake.transform };
-		GameObject rock = Block("falling_rock", null, 24.65f, 8, 0.4f, 0.4f);
+		GameObject rock = Block("falling_rock", null, 24.75f, 8, 0.4f, 0.4f);
 		rock.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
 		rock.AddComponent<Rigidbody>();
 		rock.AddComponent<BDamage>().damage = Damage(1);

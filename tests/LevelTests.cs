@@ -1,42 +1,42 @@
 // The level jobs J8–J18, played in scene 6: the hero starts at x 0, the bee waits at x -6, the
-// collectable, heal and hedgehog lie at x 3, 6 and 9, checkpoints at 14 and 33, the pit at 21–25
+// collectable, heal and hedgehog lie at x 3, 6 and 9, checkpoints at 14 and 33, the pit at 21–25 (a shaking platform over 21–24.5)
 // and the level end at 40.
 using Xunit;
 
 public class LevelTests
 {
-	static void Walk(Game game, int direction, float seconds)
+	internal static void Walk(Game game, int direction, float seconds)
 	{
 		game.Run("hold Horizontal " + direction, "wait " + seconds, "hold Horizontal 0");
 	}
 
-	static void Jump(Game game)
+	internal static void Jump(Game game)
 	{
 		game.Run("hold Vertical 1", "wait 0.1", "hold Vertical 0");
 	}
 
-	static string Press(Game game, string button)
+	internal static string Press(Game game, string button)
 	{
 		return game.Run("hold \"" + button + "\" 1", "wait 0.1", "hold \"" + button + "\" 0", "wait 0.3");
 	}
 
-	static dynamic Hero(Game game)
+	internal static dynamic Hero(Game game)
 	{
 		return game.Component("Hero(Clone)", "DinoController");
 	}
 
-	static float X(Game game, string name)
+	internal static float X(Game game, string name)
 	{
 		return (float)game.Find(name).transform.position.x;
 	}
 
-	static float Y(Game game, string name)
+	internal static float Y(Game game, string name)
 	{
 		return (float)game.Find(name).transform.position.y;
 	}
 
 	// The lives that the HUD shows in their place rather than tossed away.
-	static int Lives(Game game)
+	internal static int Lives(Game game)
 	{
 		int shown = 0;
 		for (int i = 1; i <= 5; i++)
@@ -45,7 +45,7 @@ public class LevelTests
 	}
 
 	// From the start over the hedgehog and the pit: checkpoint 2 at about 4.5 s, the level end at about 12.5 s.
-	static string RunRight(Game game, float seconds)
+	internal static string RunRight(Game game, float seconds)
 	{
 		return game.Run("hold Horizontal 1", "wait 2", "hold Vertical 1", "wait 0.1", "hold Vertical 0", "wait " + (seconds - 2.1f));
 	}
@@ -171,7 +171,7 @@ public class LevelTests
 		game.Run("wait 1.3");
 		Assert.Equal(14f, X(game, "Hero(Clone)"));
 		Assert.Equal(5, (int)Hero(game).HP);
-		Assert.Equal("  shake_platform (22.65, -0.15, 0.00)", game.Shown("shake_platform"));
+		Assert.Equal("  shake_platform (22.75, -0.15, 0.00)", game.Shown("shake_platform"));
 		game.Run("wait 1.5");
 		Assert.Equal(5, Lives(game));
 	}
