@@ -116,7 +116,7 @@ public static partial class Scenes
 		Block("ground_right", null, 37.5f, -1.5f, 15, 3, "Ground");
 		Block("wall_right", null, 45.5f, 5, 1, 10, "Ground");
 
-		Checkpoint("checkpoint_start", 0, true);
+		CheckPointController start = Checkpoint("checkpoint_start", 0, true);
 		CheckPointController second = Checkpoint("checkpoint_2", 14, false);
 		CheckPointController third = Checkpoint("checkpoint_3", 33, false);
 
@@ -136,8 +136,8 @@ public static partial class Scenes
 		BShakeFall shakeFall = shake.AddComponent<BShakeFall>();
 		shakeFall.shakeTime = 2;
 		shakeFall.trigger = Trigger("shake_trigger", shake.transform, 0, 0.6f, 3.5f, 0.9f);
-		second.resetObjects = new List<Transform> { shake.transform };
-		third.resetObjects = new List<Transform> { shake.transform };
+		foreach (CheckPointController checkpoint in new[] { start, second, third })
+			checkpoint.resetObjects.Add(shake.transform);
 		GameObject rock = Block("falling_rock", null, 24.75f, 8, 0.4f, 0.4f);
 		rock.GetComponent<BoxCollider>().size = new Vector3(0.4f, 0.4f, 0.4f);
 		rock.AddComponent<Rigidbody>();

@@ -57,7 +57,6 @@ public class tk2dAnimatedSprite : tk2dSprite
 	bool playing;
 
 	public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
-	public bool Playing { get { return playing; } }
 
 	void Start()
 	{
