@@ -72,7 +72,7 @@ public static partial class Scenes
 		GUIAnchor anchor = go.AddComponent<GUIAnchor>();
 		anchor.anchorPosition = corner;
 		anchor.percentageOffset = new Vector2(x, y);
-		return typeof(T) == typeof(Transform) ? (T)(Component)go.transform : go.AddComponent<T>();
+		return go.AddComponent<T>();
 	}
 	#endregion
 

@@ -50,7 +50,7 @@ namespace UnityEngine
 					Awaken(b);
 		}
 
-		public static void LoadLevel(string name)
+		internal static void LoadLevel(string name)
 		{
 			int index = scenes.FindIndex(s => s.Key == name);
 			if (index < 0)
@@ -58,7 +58,7 @@ namespace UnityEngine
 			else
 				pendingLevel = index;
 		}
-		public static void LoadLevel(int index)
+		internal static void LoadLevel(int index)
 		{
 			if (index < 0 || index >= scenes.Count)
 				Debug.LogError("Level " + index + " is not in the build order");
