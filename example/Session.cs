@@ -121,7 +121,7 @@ public class Session
 		return words;
 	}
 
-	// Puts the mouse on the screen point of the named object's collider.
+	// Puts the mouse on the screen point of the named object's collider, if it is on the screen.
 	static bool Point(string name)
 	{
 		foreach (GameObject go in Engine.Objects)
@@ -129,11 +129,14 @@ public class Session
 			Collider c = go.GetComponent<Collider>();
 			if (go.name == name && go.activeInHierarchy && c != null && c.enabled)
 			{
-				Input.mousePosition = Engine.WorldToScreen(go, c.bounds.center);
+				Vector3 point = Engine.WorldToScreen(go, c.bounds.center);
+				if (point.x < 0 || point.x >= Screen.width || point.y < 0 || point.y >= Screen.height)
+					break;
+				Input.mousePosition = point;
 				return true;
 			}
 		}
-		Engine.Out.WriteLine("nothing named " + name + " to touch");
+		Engine.Out.WriteLine("nothing named " + name + " on the screen to touch");
 		return false;
 	}
 
