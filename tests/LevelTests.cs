@@ -165,7 +165,7 @@ public class LevelTests
 		Game game = new Game("6");
 		RunRight(game, 7.3f);
 		game.Run("hold Horizontal 0");
-		string fall = game.Run("wait 2.5");
+		game.Run("wait 2.5");
 		Assert.NotNull(game.Shown("water_splash(Clone)"));
 		Assert.Equal(0, (int)Hero(game).HP);
 		game.Run("wait 1.3");
