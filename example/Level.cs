@@ -86,20 +86,24 @@ public static partial class Scenes
 		main.tag = "MainCamera";
 		Camera camera = main.AddComponent<Camera>();
 		camera.cullingMask = ~(1 << gui);
-		Camera plane = Obj("PlaneCamera", main.transform, 0, 0).AddComponent<Camera>();
-		plane.depth = -1;
-		plane.cullingMask = 1;
 		main.AddComponent<SmoothFollow>();
 		main.AddComponent<OrtoFix>();
 		MulitiplanarBlur blur = main.AddComponent<MulitiplanarBlur>();
 		blur.shader = new Shader { name = "MultiplanarBlur" };
-		blur.cameras = new List<Camera> { plane };
+		blur.cameras = new List<Camera>();
+		for (int i = 0; i < 5; i++)
+		{
+			Camera planeCamera = Obj("PlaneCamera_" + i, main.transform, 0, 0).AddComponent<Camera>();
+			planeCamera.depth = -1;
+			planeCamera.cullingMask = 1;
+			blur.cameras.Add(planeCamera);
+		}
 		blur.cullingDefault = ~(1 << gui);
 		blur.cullingFallBack = 1;
 		BlurController blurController = main.AddComponent<BlurController>();
 		blurController.multiplanarBlur = blur;
 		blurController.mainCamera = camera;
-		blurController.mainPlaneCamera = plane;
+		blurController.mainPlaneCamera = blur.cameras[2];
 		blurController.cullingDefault = ~(1 << gui);
 		blurController.cullingFallBack = 1;
 		Obj("HideCursor", null, 0, 0).AddComponent<HideCursor>();
@@ -146,15 +150,16 @@ public static partial class Scenes
 		rock.AddComponent<Collision_Helper>();
 
 		GameObject moving = Block("moving_platform", null, 28.5f, -0.15f, 3, 0.3f, "Ground");
-		moving.AddComponent<Animation>().states = new AnimationState[] { new AnimationState { name = "Move", length = 2 } };
+		Animation move = moving.AddComponent<Animation>();
+		move.states = new AnimationState[] { new AnimationState { name = "Move", length = 4, path = new Vector3[] { new Vector3(28.5f, -0.15f, 0), new Vector3(28.5f, 0.85f, 0), new Vector3(28.5f, -0.15f, 0) } } };
+		move.playAutomatically = false;
 		BMovingPlatform carrier = moving.AddComponent<BMovingPlatform>();
 		carrier.bTriggerWhenEntered = true;
 		carrier.trigger = Trigger("moving_trigger", moving.transform, 0, 0.65f, 3, 1);
 
 		GameObject swing = Quad("animated_thing", null, 31, 2, 1, 1).gameObject;
 		Animation swingAnimation = swing.AddComponent<Animation>();
-		swingAnimation.states = new AnimationState[] { new AnimationState { name = "Swing", length = 1 } };
-		swingAnimation.playAutomatically = false;
+		swingAnimation.states = new AnimationState[] { new AnimationState { name = "Swing", length = 1, wrapMode = WrapMode.Once, path = new Vector3[] { new Vector3(31, 2, 0), new Vector3(31, 3, 0) } } };
 		swing.AddComponent<AnimationSpeed>().animSpeed = 2;
 		swing.AddComponent<BAnimation>().trigger = Trigger("animation_trigger", null, 31, 0.5f, 1, 1);
 
@@ -221,6 +226,9 @@ public static partial class Scenes
 		EnemyBee bee = Enemy<EnemyBee>("bee", -6, 0.5f);
 		bee.anim = Animated("bee_sprite", bee.transform, 0, 0, Clip("Bee_Fly", 4, 12, false), Clip("Bee_Attack", 4, 12, false), Clip("Bee_Dead", 4, 8, true));
 		bee.anim.playAutomatically = true;
+		bee.motor.anim = bee.gameObject.AddComponent<Animation>();
+		bee.motor.anim.states = new AnimationState[] { new AnimationState { name = "Bee_Patrol", length = 4, path = new Vector3[] { new Vector3(-6, 0.5f, 0), new Vector3(-4, 0.5f, 0), new Vector3(-6, 0.5f, 0) } } };
+		bee.motor.bGravityAffectable = false;
 
 		EnemyEvilPlant plant = Enemy<EnemyEvilPlant>("evil_plant", -12, 0.5f);
 		plant.anim = Animated("evil_plant_sprite", plant.transform, 0, 0, Clip("EvilPlant_Normal", 4, 8, false), Clip("EvilPlant_Bored", 4, 8, false),
@@ -228,7 +236,6 @@ public static partial class Scenes
 		plant.anim.playAutomatically = true;
 		plant.bTrackEnemy = true;
 		plant.bRightDirection = true;
-		plant.timeToChangeDirection = 1000;
 		plant.attack.damage = Damage(1, true);
 		plant.clip_Bored = Sound("plant_bored");
 		plant.clips_Attack = Sounds("plant_spit");
@@ -267,7 +274,9 @@ public static partial class Scenes
 		kamol.AddComponent<Rigidbody>();
 		kamol.AddComponent<BDamage>().damage = Damage(2, true);
 		EnemyOgre ogre = Obj("ogre", null, -30, 0.75f).AddComponent<EnemyOgre>();
-		ogre.gameObject.AddComponent<AudioSource>().clip = Sound("ogre_throw");
+		AudioSource throwSource = ogre.gameObject.AddComponent<AudioSource>();
+		throwSource.clip = Sound("ogre_throw");
+		throwSource.playOnAwake = false;
 		Animated("ogre_sprite", ogre.transform, 0, 0, Clip("Attack", 8, 12, true, 5, "Throw"));
 		ogre.slot = Obj("ogre_slot", ogre.transform, -0.8f, 0.5f).transform;
 		ogre.prefabKamol = kamol.GetComponent<Rigidbody>();
@@ -282,14 +291,18 @@ public static partial class Scenes
 		Transform parent = Obj("collectable_1", null, 3, 0.5f).transform;
 		GameObject collectable = Block("collectable", parent, 0, 0, 0.6f, 0.6f, "Other", true);
 		collectable.AddComponent<AudioSource>();
-		collectable.AddComponent<BCollectable>();
+		Animation idle = collectable.AddComponent<Animation>();
+		idle.states = new AnimationState[] { new AnimationState { name = "Idle", path = new Vector3[] { Vector3.zero, new Vector3(0, 0.2f, 0), Vector3.zero } } };
+		collectable.AddComponent<BCollectable>().anim = idle;
 		collectable.GetComponent<BAudioPlay>().clips = Sounds("collect");
 
 		Block("heal", null, 6, 0.5f, 0.6f, 0.6f, "Other", true).AddComponent<BHeal>().healPower = 2;
 
 		GameObject hedgehog = Obj("hedgehog", null, 9, 0.4f);
 		hedgehog.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.8f, 4);
-		hedgehog.AddComponent<AudioSource>().clip = Sound("hedgehog_music");
+		AudioSource hedgehogSource = hedgehog.AddComponent<AudioSource>();
+		hedgehogSource.clip = Sound("hedgehog_music");
+		hedgehogSource.playOnAwake = false;
 		Jezyk jezyk = hedgehog.AddComponent<Jezyk>();
 		Animated("hedgehog_sprite", hedgehog.transform, 0, 0, Clip("Idle", 4, 8, true), Clip("IdleR", 4, 8, true), Clip("Look", 4, 8, true), Clip("LookR", 4, 8, true), Clip("Happy", 4, 8, false));
 		jezyk.jezBase = Quad("hedgehog_base", hedgehog.transform, 0, -0.3f, 1, 0.2f).transform;

@@ -33,6 +33,7 @@ public static partial class Scenes
 				CLevelFinish level = new CLevelFinish(i, 0, 0);
 				level.name = "Level " + (i - 5);
 				level.bLevelUnlocked = i == 6;
+				level.totalJeze = 1;
 				app.levels.Add(level);
 			}
 			Prefabs();
@@ -189,7 +190,8 @@ public static partial class Scenes
 		options.graybox = Quad("graybox", null, 0, 0, 13.4f, 10, 0).transform;
 		options.graybox.position = new Vector3(0, 0, -0.5f);
 		Transform panel = options.panel = Obj("options_panel", null, 0, 11, -1).transform;
-		Quad("options_background", panel, 0, 0, 8, 7);
+		// Its collider lies behind the options' zones and in front of the menu's.
+		Quad("options_background", panel, 0, 0, 8, 7).gameObject.AddComponent<BoxCollider>().center = new Vector3(0, 0, 0.2f);
 		options.touch_zone_music_left = Button("sprite_music_left", "touch_zone_music_left", panel, -2, 1.5f, 1, 1, out options.mLeft);
 		tk2dSprite music = Sprite("sprite_music_value", panel, 0, 1.5f, digits);
 		options.touch_zone_music_right = Button("sprite_music_right", "touch_zone_music_right", panel, 2, 1.5f, 1, 1, out options.mRight);

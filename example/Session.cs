@@ -73,7 +73,7 @@ public class Session
 			case "hold":
 				float value = float.Parse(words[2], CultureInfo.InvariantCulture);
 				if (words[1] == "Horizontal" || words[1] == "Vertical")
-					Input.SetAxis(words[1], value);
+					Input.SetAxis(words[1], Math.Max(-1, Math.Min(1, value)));
 				else
 					Input.SetButton(words[1], value != 0);
 				break;
@@ -166,6 +166,12 @@ public class Session
 			if (animation != null && animation.isPlaying)
 				line.Append(" animation=playing");
 			Engine.Out.WriteLine(line);
+		}
+		foreach (GameObject go in Engine.Objects)
+		{
+			AudioSource source = go.GetComponent<AudioSource>();
+			if (source != null && source.loop && source.isPlaying && go.activeInHierarchy)
+				Engine.Out.WriteLine("  playing " + source.clip.name + " " + source.volume.ToString("0.00", CultureInfo.InvariantCulture));
 		}
 	}
 }

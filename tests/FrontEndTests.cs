@@ -37,7 +37,9 @@ public class FrontEndTests
 		game.Run("click touch_zone_options", "wait 1");
 		Assert.Equal("  options_background (0.00, 0.00, -1.00)", game.Shown("options_background"));
 		Assert.False(game.Component("MainMenu", "MainMenu").bActive);
-		Assert.Contains("scene Credits 3", game.Run("click touch_zone_credits"));
+		Assert.DoesNotContain("scene", game.Run("click touch_zone_credits", "click touch_zone_options", "wait 1"));
+		Assert.Equal("  options_background (0.00, 0.00, -1.00)", game.Shown("options_background"));
+		Assert.Contains("scene Credits 3", game.Run("click touch_zone_back", "wait 1", "click touch_zone_credits"));
 
 		game = new Game("Menu");
 		Assert.Contains("quit", game.Run("click touch_zone_exit"));
@@ -50,7 +52,7 @@ public class FrontEndTests
 		game.Run("click touch_zone_options", "wait 1");
 		game.Run("click touch_zone_music_right", "click touch_zone_music_right");
 		Assert.Contains("sprite=n_9", game.Shown("sprite_music_value"));
-		Assert.Equal(1f, (float)game.Component("Music", "UnityEngine.AudioSource").volume);
+		Assert.Contains("  playing music 1.00", game.Run("show"));
 		Assert.Contains("sound click 0.67", game.Run("click touch_zone_sfx_left"));
 		Assert.Contains("sprite=n_6", game.Shown("sprite_sfx_value"));
 		Assert.Equal(6f / 9, (float)game.Component("SoundController", "UnityEngine.AudioSource").volume, 3);

@@ -63,7 +63,7 @@ public class LevelRuleTests
 	public void StompFromAboveAgainstContactFromTheSide()
 	{
 		Game game = new Game("6");
-		game.Run("hold Horizontal -1", "wait 0.33");
+		Walk(game, -1, 1.3f);
 		Jump(game);
 		Assert.Contains("sound stomp", game.Run("wait 2"));
 		Assert.Equal(1, (int)game.Component("bee", "EnemyBee").HP);

@@ -56,7 +56,7 @@ public class LevelTests
 		Game game = new Game("6");
 		Assert.Equal("  hero_sprite (0.00, 0.50, 0.00) clip=Idle", game.Shown("hero_sprite"));
 		Assert.Contains("text=\"000000\"", game.Shown("hud_score"));
-		Assert.Equal("  hud_hedgehogs (-5.33, 4.00, 0.00) text=\"0/3\"", game.Shown("hud_hedgehogs"));
+		Assert.Equal("  hud_hedgehogs (-5.33, 4.00, 0.00) text=\"0/1\"", game.Shown("hud_hedgehogs"));
 		Assert.NotNull(game.Shown("stone_10"));
 		game.Run("wait 2");
 		Assert.Equal(5, Lives(game));
@@ -146,15 +146,20 @@ public class LevelTests
 	public void EnemiesHurtOnContactAndDieOfHits()
 	{
 		Game game = new Game("6");
-		Assert.Contains("sound bee_hit", game.Run("hold Horizontal -1", "wait 2", "hold Horizontal 0"));
+		Assert.Contains("sound bee_hit", game.Run("hold Horizontal -1", "wait 1.5"));
+		float bee = X(game, "bee");
+		game.Run("wait 0.5", "hold Horizontal 0");
+		Assert.Equal(bee, X(game, "bee"));
 		Assert.Equal(4, (int)Hero(game).HP);
 		game.Run("wait 1.5");
 		Assert.Equal(4, Lives(game));
-		Walk(game, -1, 0.5f);
+		Assert.NotEqual(bee, X(game, "bee"));
+		Walk(game, -1, 0.9f);
 		Press(game, "Attack A");
-		game.Run("wait 1.2");
+		game.Run("wait 0.9");
 		Press(game, "Attack A");
 		Assert.Contains("clip=Bee_Dead", game.Shown("bee_sprite"));
+		Assert.DoesNotContain("animation=", game.Shown("bee"));
 		game.Run("wait 1");
 		Assert.Null(game.Find("bee"));
 	}
@@ -206,7 +211,7 @@ public class LevelTests
 		game.Run("wait 1.2");
 		Assert.Contains("sound hedgehog_youpi", Press(game, "Attack A"));
 		Assert.Contains("text=\"005100\"", game.Shown("hud_score"));
-		Assert.Contains("text=\"1/3\"", game.Shown("hud_hedgehogs"));
+		Assert.Contains("text=\"1/1\"", game.Shown("hud_hedgehogs"));
 		Assert.Contains("clip=Happy", game.Shown("hedgehog_sprite"));
 	}
 
@@ -222,16 +227,17 @@ public class LevelTests
 		Assert.True(Y(game, "fall_platform") < 2.4f);
 		game.Run("wait 3.5", "hold Horizontal 0");
 		Assert.Equal("moving_platform", (string)game.Find("Hero(Clone)").transform.parent.name);
-		Assert.Contains("animation=playing", game.Shown("moving_platform"));
 		Assert.Null(game.Find("fall_platform"));
-		game.Place("moving_platform", 28.5f, 0.85f);
-		Assert.Equal(1.5f, Y(game, "Hero(Clone)"), 2);
-		game.Place("moving_platform", 28.5f, -0.15f);
+		float platform = Y(game, "moving_platform"), hero = Y(game, "Hero(Clone)");
+		game.Run("wait 1");
+		Assert.Equal(0.5f, Y(game, "moving_platform") - platform, 2);
+		Assert.Equal(0.5f, Y(game, "Hero(Clone)") - hero, 2);
 		Assert.DoesNotContain("animation=", game.Shown("animated_thing"));
 		game.Run("hold Horizontal 1", "wait 1");
 		Assert.Contains("animation=playing", game.Shown("animated_thing"));
-		Assert.Equal(2f, (float)game.Component("animated_thing", "UnityEngine.Animation").states[0].speed);
-		game.Run("wait 2");
+		game.Run("wait 0.5");
+		Assert.Equal("  animated_thing (31.00, 3.00, 0.00)", game.Shown("animated_thing"));
+		game.Run("wait 1.5");
 		Assert.True(Y(game, "Hero(Clone)") > 0.9f);
 	}
 
@@ -268,9 +274,16 @@ public class LevelTests
 		Assert.Equal(0f, X(game, "Hero(Clone)"));
 		game.Run("click touch_zone_music_right");
 		Assert.Contains("sprite=n_8", game.Shown("sprite_music_value"));
-		Assert.Equal(8f / 9, (float)game.Component("Music", "UnityEngine.AudioSource").volume, 3);
+		Assert.Contains("  playing music 0.89", game.Run("show"));
 		Assert.Contains("sound click 0.67", game.Run("click touch_zone_sfx_left"));
+		dynamic plane = game.Component("PlaneCamera_4", "UnityEngine.Camera");
+		object texture = plane.targetTexture;
+		game.Run("wait 0.1");
+		Assert.NotSame(texture, (object)plane.targetTexture);
 		Assert.Contains("blur is now disabled", game.Run("click touch_zone_blur_off"));
+		texture = plane.targetTexture;
+		game.Run("wait 0.1");
+		Assert.Same(texture, (object)plane.targetTexture);
 		Assert.Equal(1, (int)game.Component("MainCamera", "UnityEngine.Camera").cullingMask);
 		Assert.False((bool)game.Component("MainCamera", "MulitiplanarBlur").enabled);
 		game.Run("click touch_zone_blur_on");

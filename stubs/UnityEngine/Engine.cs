@@ -41,13 +41,23 @@ namespace UnityEngine
 		// and OnEnable for every active script before any Start.
 		public static void Build(Action build)
 		{
-			int first = behaviours.Count;
+			int first = behaviours.Count, firstObject = objects.Count;
 			building++;
 			try { build(); }
 			finally { building--; }
 			foreach (MonoBehaviour b in behaviours.Skip(first).ToArray())
 				if (!b.destroyed && b.gameObject.activeInHierarchy)
 					Awaken(b);
+			PlayOnAwake(objects.Skip(firstObject).ToArray());
+		}
+
+		// A source with a clip plays when its object wakes, as Unity's Play On Awake has it.
+		static void PlayOnAwake(IEnumerable<GameObject> woken)
+		{
+			foreach (GameObject go in woken)
+				foreach (AudioSource s in go.components.OfType<AudioSource>().ToArray())
+					if (s.playOnAwake && s.clip != null && s.enabled && go.activeInHierarchy)
+						s.Play();
 		}
 
 		internal static void LoadLevel(string name)
@@ -101,7 +111,11 @@ namespace UnityEngine
 			Time.deltaTime = frameDelta;
 			Broadcast("Update");
 			RunCoroutines();
+			foreach (Animation a in (Animation[])Find(typeof(Animation), false))
+				if (a.enabled)
+					a.Step(Time.deltaTime);
 			Broadcast("LateUpdate");
+			RenderImages();
 			RunDestroys();
 			Input.EndFrame();
 			if (pendingLevel >= 0)
@@ -134,6 +148,18 @@ namespace UnityEngine
 					}
 				}
 			}
+		}
+
+		// Every enabled camera's enabled image effects get OnRenderImage(source, destination).
+		static void RenderImages()
+		{
+			foreach (Camera cam in Camera.Sorted().ToArray())
+				foreach (MonoBehaviour b in cam.gameObject.components.OfType<MonoBehaviour>().ToArray())
+				{
+					MethodInfo m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+					if (m != null && b.started && b.enabled && !b.destroyed)
+						Invoke(b, m, new object[] { new RenderTexture { width = Screen.width, height = Screen.height }, null });
+				}
 		}
 
 		static void Broadcast(string message)
@@ -175,11 +201,15 @@ namespace UnityEngine
 
 		internal static void SetActive(GameObject go, bool value)
 		{
+			bool wasActive = go.activeInHierarchy;
 			go.SetActiveFlag(value);
-			if (value && go.activeInHierarchy && building == 0)
-				foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>())
-					if (!b.awoken)
-						Awaken(b);
+			if (!value || !go.activeInHierarchy || building > 0)
+				return;
+			foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>())
+				if (!b.awoken)
+					Awaken(b);
+			if (!wasActive)
+				PlayOnAwake(go.GetComponentsInChildren<Transform>().Select(t => t.gameObject));
 		}
 
 		internal static void OnEnabledChanged(Behaviour behaviour)
@@ -283,6 +313,7 @@ namespace UnityEngine
 			}
 			finally { building--; }
 			clone.transform.position = position;
+			clone.SetActiveFlag(false);
 			Engine.SetActive(clone, true);
 			return map[original];
 		}
@@ -395,9 +426,15 @@ namespace UnityEngine
 			MethodInfo m = FindMethod(b.GetType(), name, arg, hasArg);
 			if (m == null)
 				return false;
+			Invoke(b, m, m.GetParameters().Length == 1 ? new object[] { arg } : null);
+			return true;
+		}
+
+		static void Invoke(MonoBehaviour b, MethodInfo m, object[] args)
+		{
 			try
 			{
-				object result = m.Invoke(b, m.GetParameters().Length == 1 ? new object[] { arg } : null);
+				object result = m.Invoke(b, args);
 				if (result is IEnumerator)
 					StartCoroutine(b, (IEnumerator)result, null);
 			}
@@ -405,7 +442,6 @@ namespace UnityEngine
 			{
 				LogException(e.InnerException);
 			}
-			return true;
 		}
 
 		static void LogException(Exception e)

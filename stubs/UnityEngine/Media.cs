@@ -18,7 +18,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop;
+		public bool loop, playOnAwake = true;
 		[SerializeField] float sourceVolume = 1;
 
 		public float volume { get { return sourceVolume; } set { sourceVolume = Mathf.Clamp01(value); } }
@@ -154,27 +154,69 @@ namespace UnityEngine
 		}
 	}
 
+	public enum WrapMode { Once = 1, Loop = 2 }
+
+	// A clip's state. Its path is the object's local positions at even keys over its length.
 	[Serializable]
 	public class AnimationState
 	{
 		public string name;
 		public float time, length = 1, speed = 1;
+		public WrapMode wrapMode = WrapMode.Loop;
+		public Vector3[] path = new Vector3[0];
+
+		internal Vector3 At(float t)
+		{
+			if (path.Length == 1 || length <= 0)
+				return path[0];
+			float key = Mathf.Clamp01(t / length) * (path.Length - 1);
+			int i = Math.Min((int)key, path.Length - 2);
+			return Vector3.Lerp(path[i], path[i + 1], key - i);
+		}
 	}
 
-	// The legacy Animation: it has no curves, so it keeps its states and whether it plays.
+	// The legacy Animation: Play plays the first state, which moves its object along its path.
 	public class Animation : Behaviour, IEnumerable
 	{
 		public AnimationState[] states = new AnimationState[0];
 		public bool playAutomatically = true;
-		public bool isPlaying;
+		AnimationState playing;
+		bool started;
 
+		public bool isPlaying { get { return playing != null; } }
 		public IEnumerator GetEnumerator() { return states.GetEnumerator(); }
 		public bool Play()
 		{
-			isPlaying = states.Length > 0;
+			playing = states.Length > 0 ? states[0] : null;
 			return isPlaying;
 		}
-		public void Stop() { isPlaying = false; }
+		public void Stop() { playing = null; }
+
+		// Each frame, once the object's scripts have started: a looping state wraps around, a once
+		// state ends at its last key and stops, rewound.
+		internal void Step(float deltaTime)
+		{
+			if (!started)
+			{
+				started = true;
+				if (playAutomatically)
+					Play();
+			}
+			AnimationState s = playing;
+			if (s == null)
+				return;
+			s.time += deltaTime * s.speed;
+			bool end = s.time >= s.length;
+			if (end && s.wrapMode == WrapMode.Loop)
+				s.time = s.length > 0 ? s.time % s.length : 0;
+			if (s.path.Length > 0)
+				transform.localPosition = s.At(s.time);
+			if (end && s.wrapMode == WrapMode.Once)
+			{
+				s.time = 0;
+				playing = null;
+			}
+		}
 	}
 
 	public class ParticleSystem : Component

@@ -214,8 +214,14 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects.ToArray())
 			{
 				Rigidbody body = go.GetComponent<Rigidbody>();
-				if (body == null || body.isKinematic || !go.activeInHierarchy)
+				if (body == null || !go.activeInHierarchy)
 					continue;
+				if (body.isKinematic)
+				{
+					// A kinematic body has no velocity of its own.
+					body.velocity = body.acceleration = Vector3.zero;
+					continue;
+				}
 				Vector3 v = body.velocity + body.acceleration * dt + (body.useGravity ? gravity * dt : Vector3.zero);
 				body.acceleration = Vector3.zero;
 				Collider self = body.collider;
@@ -225,6 +231,7 @@ namespace UnityEngine
 					body.velocity = v;
 					continue;
 				}
+				float support = 0;
 				for (int axis = 0; axis < 3; axis++)
 				{
 					if (v[axis] == 0)
@@ -240,7 +247,18 @@ namespace UnityEngine
 					point[axis] += Math.Sign(v[axis]) * b.size[axis] * 0.5f;
 					touching[Key(self, hit)] = new Collision[] { Contact(hit, point, relative, body.mass), Contact(self, point, -relative, body.mass) };
 					pairs[Key(self, hit)] = new Collider[] { self, hit };
+					if (axis == 1 && v.y < 0)
+						support = -v.y;
 					v[axis] = 0;
+				}
+				// Sliding on what holds it up, the body loses up to 0.6 (the default dynamic friction)
+				// of the speed that the support took from its fall.
+				Vector3 slide = new Vector3(v.x, 0, v.z);
+				if (support > 0 && slide.magnitude > 0)
+				{
+					float kept = Math.Max(0, slide.magnitude - 0.6f * support) / slide.magnitude;
+					v.x *= kept;
+					v.z *= kept;
 				}
 				body.velocity = v;
 			}
