@@ -9,7 +9,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TransparencySortMode { Default, Perspective, Orthographic }
+	public enum TransparencySortMode { Orthographic = 2 }
 
 	public class AudioClip : Object
 	{
@@ -58,17 +58,15 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		public Shader shader;
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public int renderQueue = 2000;
 		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
-		public Material(Shader shader) { this.shader = shader; }
+		public Material(Shader shader) { }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
 			mainTexture = source.mainTexture;
 			renderQueue = source.renderQueue;
@@ -222,8 +220,7 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission;
-		public int emitted;
-		public void Emit(int count) { emitted += count; }
+		public void Emit(int count) { }
 	}
 
 	// Gizmos are drawn only by the editor.

@@ -244,5 +244,5 @@ namespace UnityEngine
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum KeyCode { None, Return, Escape, Space, KeypadEnter }
+	public enum KeyCode { Return, Escape, Space, KeypadEnter }
 }

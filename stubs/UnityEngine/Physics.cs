@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	[Flags]
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
@@ -46,19 +46,12 @@ namespace UnityEngine
 		internal override Vector3 extent { get { return size; } }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		internal override Vector3 extent { get { return Vector3.one * (radius * 2); } }
-	}
-
 	public class CharacterController : Collider
 	{
 		public float radius = 0.5f;
 		public float height = 2;
 		public CollisionFlags collisionFlags;
 		public Vector3 velocity;
-		public bool isGrounded;
 		internal override Vector3 extent { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
 
 		// Moves up or down first, then sideways, stopping at solid colliders.
@@ -75,16 +68,11 @@ namespace UnityEngine
 				if (hit == null)
 					continue;
 				collisionFlags |= axis != 1 ? CollisionFlags.Sides : motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above;
-				Bounds b = bounds;
-				Vector3 normal = Vector3.zero, point = b.center;
-				normal[axis] = -Math.Sign(motion[axis]);
-				point[axis] -= normal[axis] * b.size[axis] * 0.5f;
-				Vector3 direction = Vector3.zero;
-				direction[axis] = Math.Sign(motion[axis]);
-				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { controller = this, collider = hit, point = point, normal = normal, moveDirection = direction }, SendMessageOptions.DontRequireReceiver);
+				Vector3 point = bounds.center;
+				point[axis] += Math.Sign(motion[axis]) * bounds.size[axis] * 0.5f;
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = hit, point = point }, SendMessageOptions.DontRequireReceiver);
 			}
 			velocity = Time.deltaTime > 0 ? (transform.position - start) * (1 / Time.deltaTime) : Vector3.zero;
-			isGrounded = (collisionFlags & CollisionFlags.Below) != 0;
 			return collisionFlags;
 		}
 	}
@@ -128,21 +116,19 @@ namespace UnityEngine
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
-		public Vector3 point, normal, moveDirection;
+		public Vector3 point;
 	}
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
+		public Vector3 point;
 	}
 
 	public class Collision
 	{
 		public Collider collider;
 		public ContactPoint[] contacts;
-		public Vector3 relativeVelocity;
 		public Vector3 impactForceSum;
 	}
 
@@ -281,7 +267,7 @@ namespace UnityEngine
 
 		static Collision Contact(Collider other, Vector3 point, Vector3 relative, float mass)
 		{
-			return new Collision { collider = other, contacts = new ContactPoint[] { new ContactPoint { point = point } }, relativeVelocity = relative, impactForceSum = relative * mass };
+			return new Collision { collider = other, contacts = new ContactPoint[] { new ContactPoint { point = point } }, impactForceSum = relative * mass };
 		}
 
 		static long Key(Collider a, Collider b) { return (long)a.id << 32 | (uint)b.id; }
