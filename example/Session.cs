@@ -91,8 +91,10 @@ public class Session
 				break;
 			}
 		}
-		catch (Exception e) when (e is FormatException || e is ArgumentException || e is ArgumentOutOfRangeException)
+		catch (Exception e)
 		{
+			if (!(e is FormatException || e is ArgumentException))
+				throw;
 			Engine.Out.WriteLine("bad command: " + line);
 		}
 	}

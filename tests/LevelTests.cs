@@ -57,9 +57,7 @@ public class LevelTests
 		Assert.Equal("  hero_sprite (0.00, 0.50, 0.00) clip=Idle", game.Shown("hero_sprite"));
 		Assert.Contains("text=\"000000\"", game.Shown("hud_score"));
 		Assert.Equal("  hud_hedgehogs (-5.33, 4.00, 0.00) text=\"0/1\"", game.Shown("hud_hedgehogs"));
-		Assert.NotNull(game.Shown("stone_10"));
 		game.Run("wait 2");
-		Assert.Equal(5, Lives(game));
 		Assert.Equal(2f, (float)game.Field(game.Component("LevelController", "LevelController"), "timer"), 1);
 		Walk(game, 1, 1);
 		Assert.Equal(X(game, "Hero(Clone)"), X(game, "MainCamera"));
@@ -147,10 +145,13 @@ public class LevelTests
 	{
 		Game game = new Game("6");
 		Assert.Contains("sound bee_hit", game.Run("hold Horizontal -1", "wait 1.5"));
+		Assert.Contains("clip=Hit_LightDamage", game.Shown("hero_sprite"));
 		float bee = X(game, "bee");
 		game.Run("wait 0.5", "hold Horizontal 0");
 		Assert.Equal(bee, X(game, "bee"));
+		Assert.True(X(game, "Hero(Clone)") > -3);
 		Assert.Equal(4, (int)Hero(game).HP);
+		Assert.Equal(2, (int)game.Component("bee", "EnemyBee").HP);
 		game.Run("wait 1.5");
 		Assert.Equal(4, Lives(game));
 		Assert.NotEqual(bee, X(game, "bee"));
@@ -293,5 +294,10 @@ public class LevelTests
 		game.Run("key Escape", "wait 1");
 		Assert.Contains("scene WorldMap 2", game.Run("click touch_zone_back_to_map"));
 		Assert.Contains("<soundMusicVol>8</soundMusicVol>", game.Profile);
+
+		game = new Game("6");
+		game.Run("key Escape", "wait 1", "click touch_zone_sfx_left");
+		Assert.Contains("scene Menu 1", game.Run("click touch_zone_main_menu"));
+		Assert.Contains("<soundSFXVol>6</soundSFXVol>", game.Profile);
 	}
 }

@@ -38,12 +38,14 @@ public class PublicCallTests
 		Assert.Equal(new[] { "jump", "jump end" }, events);
 
 		events.Clear();
+		wrapper.GetArea("run").onTouchEnd = () => events.Add("run end");
 		Input.mousePosition = new Vector3(150, 50, 0);
 		Input.SetMouseButton(true);
 		for (int i = 0; i < 3; i++)
 			Engine.Frame();
 		Input.SetMouseButton(false);
-		Assert.Equal(new[] { "run", "run", "run" }, events);
+		Engine.Frame();
+		Assert.Equal(new[] { "run", "run", "run", "run end" }, events);
 	}
 
 	[Fact]
