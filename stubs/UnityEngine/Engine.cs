@@ -578,7 +578,6 @@ namespace UnityEngine
 			}
 			if (!down && mouseWasDown && pressed != null)
 			{
-				Send(pressed, "OnMouseUp", null);
 				if (pressed == hit)
 					Send(pressed, "OnMouseUpAsButton", null);
 				pressed = null;

@@ -92,7 +92,7 @@ namespace UnityEngine
 			else if (mode == ForceMode.Acceleration)
 				acceleration += force;
 			else
-				velocity += mode == ForceMode.Impulse ? force * (1 / mass) : force;
+				velocity += force * (1 / mass);
 		}
 
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
