@@ -37,7 +37,7 @@ public class BAudioPlay : MonoBehaviour
         }
         if (audio != null)
         {
-            audio.volume = (float)AppController.volume_sfx;
+            audio.volume = AppController.volume_sfx / 9.0f;
         }
     }
 

@@ -14,7 +14,7 @@ public class BAudioPlayOnCollision : MonoBehaviour
 	void Start ()
     {
         _audio = audio;
-        _audio.volume = (float)AppController.volume_sfx;
+        _audio.volume = AppController.volume_sfx / 9.0f;
 	}
 	
 	// Update is called once per frame
