@@ -416,10 +416,10 @@ public class EndGamePanel : MonoBehaviour
         if(i == 0)
         {
             smoke0.Emit(emits);
-            iTween.ScaleTo(star0.gameObject, Vector3.one, 0.3f);
+            iTween.ScaleTo(star0.gameObject, iTween.Hash("ignoretimescale", true, "scale", Vector3.one, "time", 0.3f));
             star0.renderer.enabled = true;
             SoundController.PlaySFXSound(GetRandomClip());
-            yield return new WaitForSeconds(0.2f);
+            for(float end = Time.realtimeSinceStartup + 0.2f; Time.realtimeSinceStartup < end; ) yield return null;
             spark0.enableEmission = true;
         }
 
@@ -427,24 +427,24 @@ public class EndGamePanel : MonoBehaviour
         if(i == 1)
         {
             smoke1.Emit(emits);
-            iTween.ScaleTo(star1.gameObject, Vector3.one, 0.3f);
+            iTween.ScaleTo(star1.gameObject, iTween.Hash("ignoretimescale", true, "scale", Vector3.one, "time", 0.3f));
             star1.renderer.enabled = true;
             SoundController.PlaySFXSound(GetRandomClip());
-            yield return new WaitForSeconds(0.2f);
+            for(float end = Time.realtimeSinceStartup + 0.2f; Time.realtimeSinceStartup < end; ) yield return null;
             spark1.enableEmission = true;
         }
 
         if(i == 2)
         {
             smoke2.Emit(emits);
-            iTween.ScaleTo(star2.gameObject, Vector3.one, 0.3f);
+            iTween.ScaleTo(star2.gameObject, iTween.Hash("ignoretimescale", true, "scale", Vector3.one, "time", 0.3f));
             star2.renderer.enabled = true;
             SoundController.PlaySFXSound(GetRandomClip());
-            yield return new WaitForSeconds(0.2f);
+            for(float end = Time.realtimeSinceStartup + 0.2f; Time.realtimeSinceStartup < end; ) yield return null;
             spark2.enableEmission = true;
         }
 
-        yield return new WaitForSeconds(1f);
+        for(float end = Time.realtimeSinceStartup + 1f; Time.realtimeSinceStartup < end; ) yield return null;
 
         bWaitForStar = false;
     }
@@ -456,7 +456,7 @@ public class EndGamePanel : MonoBehaviour
             if(!bWaitForStar)
             {
                 SoundController.PlaySFXSound(scoreClip);
-                yield return new WaitForSeconds(0.15f-riseFactor*0.002f);
+                for(float end = Time.realtimeSinceStartup + 0.15f-riseFactor*0.002f; Time.realtimeSinceStartup < end; ) yield return null;
             }
             else
             {

@@ -32,6 +32,7 @@ public class iTween : MonoBehaviour
 	public static void FadeTo(GameObject target, Hashtable args) { Launch(target, Kind.Fade, Vector3.one * Convert.ToSingle(args["alpha"]), args); }
 	public static void FadeTo(GameObject target, float alpha, float time) { Launch(target, Kind.Fade, Vector3.one * alpha, Hash("time", time)); }
 	public static void ScaleTo(GameObject target, Vector3 scale, float time) { Launch(target, Kind.Scale, scale, Hash("time", time)); }
+	public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, Kind.Scale, (Vector3)args["scale"], args); }
 	public static void PunchScale(GameObject target, Vector3 amount, float time) { Launch(target, Kind.PunchScale, amount, Hash("time", time)); }
 	public static void PunchPosition(GameObject target, Hashtable args) { Launch(target, Kind.PunchPosition, (Vector3)args["amount"], args); }
 	public static void PunchRotation(GameObject target, Hashtable args) { Launch(target, Kind.PunchRotation, (Vector3)args["amount"], args); }

@@ -94,6 +94,7 @@ namespace UnityEngine
 			frame++;
 			float frameTime = 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
 			Time.unscaledDeltaTime = frameTime;
+			Time.realtimeSinceStartup += frameTime;
 			Time.deltaTime = frameTime * Time.timeScale;
 			Time.time += Time.deltaTime;
 
@@ -589,7 +590,7 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		public static float deltaTime, time, timeScale = 1, fixedDeltaTime = 0.02f;
+		public static float deltaTime, time, timeScale = 1, fixedDeltaTime = 0.02f, realtimeSinceStartup;
 		internal static float unscaledDeltaTime;
 	}
 
