@@ -367,9 +367,8 @@ public class EnemyBase : MonoBehaviour, IDestroyable, IForceAffectable
 		if (bCanBeDamaged) {
 			HP -= evt.damageVal;
 
-			StopAllActiveCoroutines();
-
 			if (HP <= 0) {
+				StopAllActiveCoroutines();
 				Kill(evt);
 			} else {
 				OnEnemyDamage();
