@@ -33,8 +33,9 @@ public class OnScreenInputWraper : MonoBehaviour
         [System.NonSerialized]
         public bool bDoubleTap;
         /// <summary>
-        /// Set to globalTimer by CheckIfStillTouched when a touch lies outside the area; it starts
-        /// at 0, so any press in the clock's first half second counts as a double tap.
+        /// Set to globalTimer by CheckIfStillTouched when a touch lies outside the area, and by
+        /// MouseInput when the button is released; it starts at 0, so any press in the clock's
+        /// first half second counts as a double tap.
         /// </summary>
         [System.NonSerialized]
         public float timer;
@@ -257,6 +258,8 @@ public class OnScreenInputWraper : MonoBehaviour
             {
                 // With the button up, continuous areas get onTouchEnd every frame, while
                 // once-per-press areas get it only on the first frame after release.
+                if (area.bPressed)
+                    area.timer = globalTimer;
                 if (area.bContinuous)
                 {
                     area.bPressed = false;
