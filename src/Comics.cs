@@ -59,6 +59,7 @@ public class Comics : MonoBehaviour
 		
 		if(time>timer)
 		{
+			splashID++;
 			if(splashObjects.Count>splashID)
 			{
 				timer=time+splashObjects[splashID].timer;

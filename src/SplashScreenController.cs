@@ -51,6 +51,7 @@ public class SplashScreenController : MonoBehaviour
 		time += Time.deltaTime;
 		if(time > timer)
 		{
+			splashID++;
 			if(splashObjects.Count > splashID)
 			{
 				timer = time + splashObjects[splashID].timer;
