@@ -214,7 +214,8 @@ public static partial class Scenes
 		Camera("Camera", 0, 0);
 		Quad("map_background", null, 0, 0, 13.4f, 10);
 
-		MapController map = Obj("MapController", null, 0, 0).AddComponent<MapController>();
+		// MapController, added last, starts after the map character, which looks its points up.
+		GameObject map = Obj("MapController", null, 0, 0);
 		MapPoint next = null;
 		MapPoint[] points = new MapPoint[9];
 		for (int i = 14; i >= 6; i--)
@@ -251,5 +252,6 @@ public static partial class Scenes
 			new IOSMapResize.CMapElement { name = "back", element = character.sprite_back.transform, iPad = new Vector4(-5.5f, -4, 0, 1), iPhone = new Vector4(-5.2f, -3.8f, 0, 1.2f) },
 			new IOSMapResize.CMapElement { name = "play", element = character.sprite_play.transform, iPad = new Vector4(5.5f, -4, 0, 1), iPhone = new Vector4(5.2f, -3.8f, 0, 1.2f) },
 		};
+		map.AddComponent<MapController>();
 	}
 }

@@ -3,7 +3,7 @@
  * level's name, time, score and collectible count on the map label. Start fills two dictionaries
  * keyed by level ID, one from the app's level list and one from child MapPoint components, then
  * shows each point as unlocked or finished. SetCurrentMapPoint records the level as the last one
- * played before updating the label, and both lookups need Start to have run.
+ * played before updating the label; both lookups run Start first if it has not run yet.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,6 +22,9 @@ public class MapController : MonoBehaviour
     {
         if (instance == null)
             instance = FindObjectOfType(typeof(MapController)) as MapController;
+        // Another script's Start may come before this one's: fill the dictionaries first.
+        if (instance != null && instance.mapDict == null)
+            instance.Start();
 
         return instance;
     }
