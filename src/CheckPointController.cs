@@ -40,7 +40,8 @@ public class CheckPointController : MonoBehaviour
 	
 	void CheckPointAnimation()
 	{
-		anim.Play("Activate");
+		if(anim!=null)
+			anim.Play("Activate");
 	}
 	
 	public bool bEnabled=true;
