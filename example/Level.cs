@@ -335,8 +335,8 @@ public static partial class Scenes
 		hud.gameObject.layer = gui;
 
 		InGameScoring scoring = Obj("InGameScoring", hud, 0, 0).AddComponent<InGameScoring>();
-		scoring.tm_score = Anchored<tk2dTextMesh>("hud_score", hud, GUIAnchor.EAnchorPosition.UpperLeftCorner, 10, -10);
-		scoring.tm_jeze = Anchored<tk2dTextMesh>("hud_hedgehogs", hud, GUIAnchor.EAnchorPosition.UpperLeftCorner, 10, -20);
+		scoring.tm_score = Anchored<tk2dTextMesh>("hud_score", hud, GUIAnchor.EAnchorPosition.UpperLeftCorner, 10, 10);
+		scoring.tm_jeze = Anchored<tk2dTextMesh>("hud_hedgehogs", hud, GUIAnchor.EAnchorPosition.UpperLeftCorner, 10, 20);
 
 		LifeController lives = Anchored<LifeController>("hud_lives", hud, GUIAnchor.EAnchorPosition.UpperRightCorner, 30, 10);
 		Transform[] life = new Transform[5];

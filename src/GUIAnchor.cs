@@ -31,7 +31,7 @@ public class GUIAnchor : MonoBehaviour
 		switch(anchorPosition)
 		{
 			case GUIAnchor.EAnchorPosition.UpperLeftCorner:
-				transform.position=new Vector3(width*(-0.5f+percentageOffset.x/100),height*(0.5f+percentageOffset.y/100)+1/pixelRatio,0)*pixelRatio;
+				transform.position=new Vector3(width*(-0.5f+percentageOffset.x/100),height*(0.5f-percentageOffset.y/100)+1/pixelRatio,0)*pixelRatio;
 			break;
 			case GUIAnchor.EAnchorPosition.UpperMiddleCorner:
 				transform.position=new Vector3((percentageOffset.x*width/100),(height/2)-(percentageOffset.y*height/100)+1/pixelRatio,0)*pixelRatio    ;
@@ -46,7 +46,7 @@ public class GUIAnchor : MonoBehaviour
 				transform.position=new Vector3(percentageOffset.x*width/100,percentageOffset.y*height/100+1/pixelRatio,0)*pixelRatio;
 				break;
 			case GUIAnchor.EAnchorPosition.MiddleRightCorner:
-				transform.position=new Vector3(width/2-(percentageOffset.x*width/100),(1/pixelRatio)-percentageOffset.y*height/100,0)*pixelRatio;
+				transform.position=new Vector3(width/2-(percentageOffset.x*width/100),(1/pixelRatio)+percentageOffset.y*height/100,0)*pixelRatio;
 				break;
 			case GUIAnchor.EAnchorPosition.BottomLeftCorner:
 				transform.position=new Vector3(percentageOffset.x*width/100-width/2,percentageOffset.y*height/100-height/2+1/pixelRatio,0)*pixelRatio;
