@@ -142,13 +142,11 @@ public class AppController : MonoBehaviour
 			
 			
 			XmlSerializer ser=new XmlSerializer(typeof(CProfile));
-			XmlTextReader reader=new XmlTextReader(path);
-			reader.XmlResolver=null;
-			CProfile loaded=(ser.Deserialize(reader)) as CProfile;
-			
-			reader.Close();
-			
-			return loaded;
+			using(XmlTextReader reader=new XmlTextReader(path))
+			{
+				reader.XmlResolver=null;
+				return (ser.Deserialize(reader)) as CProfile;
+			}
 		}
 		return null;
 	}

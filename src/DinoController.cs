@@ -599,7 +599,7 @@ public class DinoController : MonoBehaviour {
 			}
 		}
 
-		if(hit.collider.tag == "KillZone")
+		if(hit.collider.tag == "KillZone" && !bKilledByKillzone)
 		{
 			hit.collider.SendMessage("Splash",new CSplashEvent(hit.point,1),SendMessageOptions.DontRequireReceiver);
 			bKilledByKillzone = true;

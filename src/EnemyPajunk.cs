@@ -158,9 +158,11 @@ public class EnemyPajunk : EnemyBase
 
     private IEnumerator Attack()
     {
+        EPajunkState previous = this.enemystate;
         this.enemystate = EPajunkState.Attack;
         yield return new WaitForSeconds(0.5f);
-        this.enemystate = EPajunkState.Idle;
+        if (this.enemystate == EPajunkState.Attack)
+            this.enemystate = previous == EPajunkState.Up ? EPajunkState.Up : EPajunkState.Idle;
     }
 
     public void OnTriggerEnterDelegate(Collider c)

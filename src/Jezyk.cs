@@ -53,7 +53,7 @@ public class Jezyk : MonoBehaviour
     public void Damage(CDamageEvent evt)
     {
         this.HP -= evt.damageVal;
-        if (this.HP <= 0)
+        if (this.HP <= 0 && !this.bHappy)
         {
             this.bHappy = true;
             UnityEngine.Object.Destroy(base.collider);

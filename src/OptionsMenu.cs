@@ -288,11 +288,11 @@ public class OptionsMenu : MonoBehaviour
 				"ignoretimescale", true, 
 				"position", destIn.position, 
 				"time", 0.75f,
-				"easytype", iTween.EaseType.linear,
+				"easetype", iTween.EaseType.linear,
 				"oncomplete", "TweenIn", 
 				"oncompletetarget", gameObject) );
 			graybox.renderer.enabled = true;
-			iTween.FadeTo(graybox.gameObject, iTween.Hash("ignoretimescale", true, "alpha", 0.75f, "time", 0.55f, "easytype", iTween.EaseType.linear) );
+			iTween.FadeTo(graybox.gameObject, iTween.Hash("ignoretimescale", true, "alpha", 0.75f, "time", 0.55f, "easetype", iTween.EaseType.linear) );
 			back.color   = Color.white;
 			currentSelection 	= OptionsMenu.EMenuSelected.None;
 			SetMenuView();
@@ -303,10 +303,10 @@ public class OptionsMenu : MonoBehaviour
 				"ignoretimescale", true, 
 				"position", destOut.position, 
 				"time", 0.75f,
-				"easytype", iTween.EaseType.linear,
+				"easetype", iTween.EaseType.linear,
 				"oncomplete", "TweenOut", 
 				"oncompletetarget", gameObject) );
-			iTween.FadeTo(graybox.gameObject, iTween.Hash("ignoretimescale", true, "alpha", 0.0f, "time", 0.55f, "easytype", iTween.EaseType.linear));
+			iTween.FadeTo(graybox.gameObject, iTween.Hash("ignoretimescale", true, "alpha", 0.0f, "time", 0.55f, "easetype", iTween.EaseType.linear));
 			bMenuInGameActive = false;
 		}
 	}
