@@ -18,10 +18,13 @@ public class FrontEndTests
 	public void SplashPageGivesWayAfterItsTime()
 	{
 		Game game = new Game();
+		game.Component("SplashScreenController", "SplashScreenController").splashObjects[1].timer = 6f;
 		game.Run("wait 2.9");
 		Assert.Equal("  splash_1 (0.00, 0.00, 0.00)", game.Shown("splash_1"));
 		game.Run("wait 0.4");
 		Assert.Contains("alpha=", game.Shown("splash_1"));
+		game.Run("wait 4.5");
+		Assert.Equal("  splash_2 (0.00, 0.00, 0.00)", game.Shown("splash_2"));
 	}
 
 	[Fact]
@@ -131,6 +134,12 @@ public class FrontEndTests
 		Assert.Contains("scene Credits 3", game.Run("key Return", "wait 1.5"));
 
 		Assert.Contains("scene Level_1 6", new Game("Comics_01").Run("wait 12"));
+
+		// A page that gives way after its time hands the next page its own time.
+		game = new Game("Comics_01");
+		game.Component("Comics", "Comics").splashObjects[1].timer = 6f;
+		game.Run("wait 7.8");
+		Assert.Equal("  comic_page_2 (0.00, 0.00, 0.00)", game.Shown("comic_page_2"));
 	}
 
 	[Fact]

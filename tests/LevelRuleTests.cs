@@ -156,6 +156,15 @@ public class LevelRuleTests
 		LevelTests.RunRight(game, 14);
 		Assert.Contains("scene Menu 1", game.Run("click touch_zone_menu"));
 
+		// The level ends while the pause menu has stopped the time.
+		game = new Game("6");
+		game.Run("key Escape", "wait 1");
+		game.Type("LevelController").GetMethod("LevelFinished").Invoke(null, null);
+		string counting = game.Run("wait 20");
+		Assert.True(counting.Split("sound score_tick").Length > 2);
+		Assert.NotNull(game.Shown("end_star_1"));
+		Assert.Equal(1f, (float)game.Find("end_star_1").transform.localScale.x);
+
 		game = new Game("14");
 		LevelTests.RunRight(game, 14);
 		Assert.Contains("<levelID>14</levelID><finishScore>10839</finishScore>", game.Profile);

@@ -163,6 +163,17 @@ public class LevelTests
 		Assert.DoesNotContain("animation=", game.Shown("bee"));
 		game.Run("wait 1");
 		Assert.Null(game.Find("bee"));
+
+		// A hit while the bee pauses after its attack leaves it free to patrol again.
+		game = new Game("6");
+		game.Component("bee", "EnemyBee").attack.AttackTimer = 2f;
+		game.Run("hold Horizontal -1", "wait 1.5", "hold Horizontal 0", "wait 0.7");
+		Walk(game, -1, 0.5f);
+		Press(game, "Attack A");
+		Assert.Equal(1, (int)game.Component("bee", "EnemyBee").HP);
+		bee = X(game, "bee");
+		game.Run("wait 2");
+		Assert.NotEqual(bee, X(game, "bee"));
 	}
 
 	[Fact]
@@ -201,7 +212,7 @@ public class LevelTests
 		game.Run("hold Horizontal -1", "wait 2", "hold Horizontal 0", "wait 0.7");
 		Assert.Equal(4, (int)Hero(game).HP);
 		string walk = game.Run("hold Horizontal 1", "wait 4");
-		Assert.Contains("sound collect", walk);
+		Assert.Contains("sound collect 0.78", walk);
 		Assert.Contains("text=\"000100\"", game.Shown("hud_score"));
 		Assert.Equal(0f, (float)game.Find("collectable_1").transform.localScale.x);
 		Assert.Equal(5, (int)Hero(game).HP);
@@ -221,7 +232,7 @@ public class LevelTests
 	{
 		Game game = new Game("6");
 		string start = game.Run("wait 2.5");
-		Assert.Contains("sound crate_thud", start);
+		Assert.Contains("sound crate_thud 0.44", start);
 		Assert.Contains("log water\n", start.Replace("\r", ""));
 		Assert.Contains("log KillZone", start);
 		RunRight(game, 5.6f);

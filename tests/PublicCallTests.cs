@@ -37,6 +37,17 @@ public class PublicCallTests
 		Engine.Run(0.1f);
 		Assert.Equal(new[] { "jump", "jump end" }, events);
 
+		// A second click within half a second of the first one's release is a double tap.
+		Engine.Run(1);
+		for (int click = 0; click < 2; click++)
+		{
+			Input.SetMouseButton(true);
+			Engine.Frame();
+			Assert.Equal(click == 1, wrapper.GetArea("jump").bDoubleTap);
+			Input.SetMouseButton(false);
+			Engine.Frame();
+		}
+
 		events.Clear();
 		wrapper.GetArea("run").onTouchEnd = () => events.Add("run end");
 		Input.mousePosition = new Vector3(150, 50, 0);
