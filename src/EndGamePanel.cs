@@ -350,6 +350,8 @@ public class EndGamePanel : MonoBehaviour
         switch(type)
         {
             case EMenuSelected.Repeat:
+                Time.timeScale = n;
+                Time.fixedDeltaTime = 0.02f * Time.timeScale;
                 Application.LoadLevel(Application.loadedLevel);
             break;
 

@@ -164,6 +164,8 @@ public class LevelRuleTests
 		Assert.True(counting.Split("sound score_tick").Length > 2);
 		Assert.NotNull(game.Shown("end_star_1"));
 		Assert.Equal(1f, (float)game.Find("end_star_1").transform.localScale.x);
+		Assert.Contains("scene Level_1 6", game.Run("click touch_zone_repeat"));
+		Assert.Equal(1f, (float)game.Field(null, "timeScale", "UnityEngine.Time"));
 
 		game = new Game("14");
 		LevelTests.RunRight(game, 14);
