@@ -75,8 +75,8 @@ public class EnemyFiredino : EnemyBase
     {
         if (this.animationState != base.enemyState)
         {
-            EnemyBase.EEnemyState enemyState = (this.animationState = base.enemyState);
-            switch (enemyState)
+            this.animationState = base.enemyState;
+            switch (this.animationState)
             {
                 case EnemyBase.EEnemyState.IDLE:
                     this.anim.Play("FireDino_Idle");
@@ -92,8 +92,8 @@ public class EnemyFiredino : EnemyBase
     {
         if (this.animationState != base.enemyState)
         {
-            EnemyBase.EEnemyState enemyState = (this.animationState = base.enemyState);
-            if (enemyState == EnemyBase.EEnemyState.DEAD)
+            this.animationState = base.enemyState;
+            if (this.animationState == EnemyBase.EEnemyState.DEAD)
             {
                 this.anim.Play("FireDino_Dead");
                 this.PlayRandomSound(this.clips_Death);
@@ -130,9 +130,9 @@ public class EnemyFiredino : EnemyBase
         this.rb.isKinematic = false;
         this.rb.useGravity = true;
         this.motor.PermaStop();
-        Vector3 vector = ((evt.pos.x < base.transform.position.x) ? (Vector3.right * evt.pushForce) : (Vector3.left * evt.pushForce));
-        vector += Vector3.up * evt.upliftForce;
-        this.rb.AddForce(vector, ForceMode.Impulse);
+        Vector3 launchForce = evt.pos.x < base.transform.position.x ? Vector3.right * evt.pushForce : Vector3.left * evt.pushForce;
+        launchForce += Vector3.up * evt.upliftForce;
+        this.rb.AddForce(launchForce, ForceMode.Impulse);
         this.PlayRandomSound(this.clips_Death);
         UnityEngine.Object.Destroy(base.gameObject, 1f);
     }
@@ -144,15 +144,15 @@ public class EnemyFiredino : EnemyBase
         this.smokeAnim.renderer.enabled = true;
         this.smokeAnim.Play("FireDino_Dym");
         base.audio.PlayOneShot(this.attackClip);
-        Rigidbody rb = UnityEngine.Object.Instantiate(this.demonPrefab, this.firePos.position, Quaternion.identity) as Rigidbody;
+        Rigidbody demon = UnityEngine.Object.Instantiate(this.demonPrefab, this.firePos.position, Quaternion.identity) as Rigidbody;
         if (this.bRightDirection)
         {
-            rb.transform.localScale = new Vector3(-1f, 1f, 1f);
-            rb.AddForce(Vector3.right * this.demonSpeed, ForceMode.Impulse);
+            demon.transform.localScale = new Vector3(-1f, 1f, 1f);
+            demon.AddForce(Vector3.right * this.demonSpeed, ForceMode.Impulse);
         }
         else
         {
-            rb.AddForce(Vector3.left * this.demonSpeed, ForceMode.Impulse);
+            demon.AddForce(Vector3.left * this.demonSpeed, ForceMode.Impulse);
         }
         yield return new WaitForSeconds(0.5f);
         this.smokeAnim.renderer.enabled = false;

@@ -54,17 +54,17 @@ public class EnemyOgre : MonoBehaviour
 
     public void OnAttackEvent(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum)
     {
-        Rigidbody rigidbody = UnityEngine.Object.Instantiate(this.prefabKamol, this.slot.position, Quaternion.identity) as Rigidbody;
-        Vector3 vector = Vector3.zero;
+        Rigidbody kamol = UnityEngine.Object.Instantiate(this.prefabKamol, this.slot.position, Quaternion.identity) as Rigidbody;
+        Vector3 direction;
         if (this.bRightDirection)
         {
-            vector = Vector3.right;
+            direction = Vector3.right;
         }
         else
         {
-            vector = Vector3.left;
+            direction = Vector3.left;
         }
-        rigidbody.AddForce(vector * this.attackPower, ForceMode.Impulse);
-        UnityEngine.Object.Destroy(rigidbody.gameObject, this.kamolLifeTime);
+        kamol.AddForce(direction * this.attackPower, ForceMode.Impulse);
+        UnityEngine.Object.Destroy(kamol.gameObject, this.kamolLifeTime);
     }
 }

@@ -56,7 +56,7 @@ public class EnemyPajunk : EnemyBase
                 this.PajunkAnimation();
             }
         }
-        if (this._tracker == null && this.enemystate != EPajunkState.Dead && this.enemystate != EPajunkState.Up && this.enemystate != 0)
+        if (this._tracker == null && this.enemystate != EPajunkState.Dead && this.enemystate != EPajunkState.Up && this.enemystate != EPajunkState.Hidden)
         {
             this.enemystate = EPajunkState.Up;
             base.audio.PlayOneShot(this.clip_Up);
@@ -67,8 +67,8 @@ public class EnemyPajunk : EnemyBase
     {
         if (this.animationState != this.enemystate)
         {
-            EPajunkState epajunkState = (this.animationState = this.enemystate);
-            switch (epajunkState)
+            this.animationState = this.enemystate;
+            switch (this.animationState)
             {
                 case EPajunkState.Down:
                     this.anim.Play("Pajunk_Dol");
@@ -90,8 +90,8 @@ public class EnemyPajunk : EnemyBase
     {
         if (this.animationState != this.enemystate)
         {
-            EPajunkState epajunkState = (this.animationState = this.enemystate);
-            if (epajunkState == EPajunkState.Dead)
+            this.animationState = this.enemystate;
+            if (this.animationState == EPajunkState.Dead)
             {
                 this.anim.Play("Pajunk_Dead");
                 this.PlayRandomSound(this.clips_Death);
@@ -128,31 +128,25 @@ public class EnemyPajunk : EnemyBase
         this.rb.useGravity = true;
         this.motor.PermaStop();
         this.enemystate = EPajunkState.Dead;
-        Vector3 vector = ((evt.pos.x < base.transform.position.x) ? (Vector3.right * evt.pushForce) : (Vector3.left * evt.pushForce));
-        vector += Vector3.up * evt.upliftForce;
-        this.rb.AddForce(vector, ForceMode.Impulse);
+        Vector3 launchForce = evt.pos.x < base.transform.position.x ? Vector3.right * evt.pushForce : Vector3.left * evt.pushForce;
+        launchForce += Vector3.up * evt.upliftForce;
+        this.rb.AddForce(launchForce, ForceMode.Impulse);
         UnityEngine.Object.Destroy(base.gameObject, 1f);
     }
 
     public void OnFrameEvent(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum)
     {
-        string eventInfo = frame.eventInfo;
-        if (eventInfo != null)
+        switch (frame.eventInfo)
         {
-            if (!(eventInfo == "Down"))
-            {
-                if (eventInfo == "Up")
-                {
-                    this.anim.renderer.enabled = false;
-                    base.collider.enabled = false;
-                    this.enemystate = EPajunkState.Hidden;
-                }
-            }
-            else
-            {
+            case "Down":
                 this.enemystate = EPajunkState.Idle;
                 base.collider.enabled = true;
-            }
+                break;
+            case "Up":
+                this.anim.renderer.enabled = false;
+                base.collider.enabled = false;
+                this.enemystate = EPajunkState.Hidden;
+                break;
         }
     }
 

@@ -36,10 +36,9 @@ public class Jezyk : MonoBehaviour
     private void Start()
     {
         this.anim = base.GetComponentInChildren<tk2dAnimatedSprite>();
-        Rigidbody[] array = this.parts;
-        foreach (Rigidbody rigidbody in array)
+        foreach (Rigidbody part in this.parts)
         {
-            rigidbody.renderer.enabled = false;
+            part.renderer.enabled = false;
         }
         this.jezBase.renderer.enabled = false;
         this.anim.animationCompleteDelegate += this.OnAnimationEnd;
@@ -64,12 +63,11 @@ public class Jezyk : MonoBehaviour
             base.audio.Play();
             ScoreController.AddPoints(this.points);
             ScoreController.AddJez();
-            Rigidbody[] array = this.parts;
-            foreach (Rigidbody rigidbody in array)
+            foreach (Rigidbody part in this.parts)
             {
-                rigidbody.useGravity = true;
-                rigidbody.renderer.enabled = true;
-                rigidbody.AddExplosionForce(500f, evt.pos - Vector3.up * 0.5f, 50f);
+                part.useGravity = true;
+                part.renderer.enabled = true;
+                part.AddExplosionForce(500f, evt.pos - Vector3.up * 0.5f, 50f);
             }
         }
     }
@@ -78,8 +76,8 @@ public class Jezyk : MonoBehaviour
     {
         if (this.animState != this.state)
         {
-            EJezState eJezState = (this.animState = this.state);
-            switch (eJezState)
+            this.animState = this.state;
+            switch (this.animState)
             {
                 case EJezState.Idle:
                     this.anim.Play("Idle");
@@ -131,8 +129,7 @@ public class Jezyk : MonoBehaviour
 
     public void OnFrameEvent(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum)
     {
-        string eventInfo = frame.eventInfo;
-        switch (eventInfo)
+        switch (frame.eventInfo)
         {
             case "Idle":
                 this.state = EJezState.Look;
