@@ -112,7 +112,7 @@ public class DinoController : MonoBehaviour {
 				}
 
 				RaycastHit hit;
-				if(Physics.Raycast(dino.transform.position,Vector3.down,out hit,4,(int)mask))
+				if(Physics.Raycast(dino.transform.position,Vector3.down,out hit,4,mask))
 				{
 					if(hit.collider.tag!="Other" && hit.collider.tag!="KillZone")
 					{
@@ -976,9 +976,7 @@ public class DinoController : MonoBehaviour {
 
 		Collider[] CheckAreaAttack(Vector3 pos,float radius)
 		{
-			Collider[] collider = Physics.OverlapSphere(pos,radius);
-
-			return collider;
+			return Physics.OverlapSphere(pos,radius);
 		}
 		Collider[] CheckLineAttack(Vector3 pos,float range)
 		{

@@ -378,7 +378,7 @@ public class EndGamePanel : MonoBehaviour
 
 
 
-    public new ParticleSystem 
+    public ParticleSystem 
         smoke0, smoke1, smoke2,
         spark0, spark1, spark2;
 

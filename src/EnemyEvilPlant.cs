@@ -269,20 +269,20 @@ public class EnemyEvilPlant : EnemyBase
 
 		// ATTACK
 		RaycastHit hitA, hitB, hitC, hit = new RaycastHit();
-		bool hitAA = false;
-		bool hitA2 = false;
-		bool hitB2 = false;
+		bool bHitA = false;
+		bool bHitB = false;
+		bool bHitC = false;
 		bool hitFound = false;
-		hitAA = Physics.Raycast(transform.position, bRightDirection ? Vector3.right : Vector3.left, out hitA, attackDist);
-		hitA2 = Physics.Raycast(transform.position + Vector3.up*.35F, bRightDirection ? Vector3.right : Vector3.left, out hitB, attackDist);
-		hitB2 = Physics.Raycast(transform.position + Vector3.up*-.35F, bRightDirection ? Vector3.right : Vector3.left, out hitC, attackDist);
-		if (hitAA) {
+		bHitA = Physics.Raycast(transform.position, bRightDirection ? Vector3.right : Vector3.left, out hitA, attackDist);
+		bHitB = Physics.Raycast(transform.position + Vector3.up*.35F, bRightDirection ? Vector3.right : Vector3.left, out hitB, attackDist);
+		bHitC = Physics.Raycast(transform.position + Vector3.up*-.35F, bRightDirection ? Vector3.right : Vector3.left, out hitC, attackDist);
+		if (bHitA) {
 			hit = hitA;
 			hitFound = true;
-		} else if (hitB2) {
+		} else if (bHitC) {
 			hit = hitC;
 			hitFound = true;
-		} else if (hitA2) {
+		} else if (bHitB) {
 			hit = hitB;
 			hitFound = true;
 		}

@@ -14,7 +14,7 @@ public class GUICamera : MonoBehaviour
 		Vector3 pointTR=Vector3.zero;
 		pointTR.x=width;
 		pointTR.y=height;
-		float aspectRatio=(float)width/(float)height;
+		float aspectRatio=(float)width/height;
 		Gizmos.color=Color.white;
 		Gizmos.DrawWireCube(transform.position+new Vector3(0,0,5),new Vector3(10*aspectRatio,10,10));
 		Gizmos.color=Color.red;
