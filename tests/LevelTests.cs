@@ -1,4 +1,4 @@
-// The level jobs J8–J18, played in scene 6: the hero starts at x 0, the bee waits at x -6, the
+// The level jobs, played in scene 6: the hero starts at x 0, the bee waits at x -6, the
 // collectable, heal and hedgehog lie at x 3, 6 and 9, checkpoints at 14 and 33, the pit at 21–25 (a shaking platform over 21–24.5)
 // and the level end at 40.
 using Xunit;
