@@ -47,8 +47,7 @@ public class CheckPointController : MonoBehaviour
 	public bool bEnabled=true;
 	public void SetInactive()
 	{
-		if(anim!=null)
-			anim.Play("InActive");
+		anim.Play("InActive");
 	}
 	
 	public void ResetObjects()
