@@ -47,7 +47,8 @@ public class CheckPointController : MonoBehaviour
 	public bool bEnabled=true;
 	public void SetInactive()
 	{
-		anim.Play("InActive");
+		if(anim!=null)
+			anim.Play("InActive");
 	}
 	
 	public void ResetObjects()
